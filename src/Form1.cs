@@ -126,7 +126,7 @@ namespace Uninstaller
                 {
                     // Shared folders named in folderlist are skipped; every other folder is
                     // treated as a form.
-                    if (this.folderlist.Contains(directory.ToString()))
+                    if (this.folderlist.Contains(directory.Name))
                     {
                     }
                     else
@@ -277,7 +277,7 @@ namespace Uninstaller
                 var rootDirectoryInfo = new DirectoryInfo(rootDir);
                 foreach (var directory in rootDirectoryInfo.GetDirectories())
                 {
-                    if (this.folderlist.Contains(directory.ToString()))
+                    if (this.folderlist.Contains(directory.Name))
                     {
                     }
                     else
@@ -545,7 +545,7 @@ namespace Uninstaller
                         }
                         foreach (TreeNode tn in deleteNodes)
                         {
-                            treeView1.Nodes.Remove(tn);
+                            tn.Remove();
                         }
 
                         // Runs after the folders are deleted, so only forms still on disk are
