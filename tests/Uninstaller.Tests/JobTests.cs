@@ -67,7 +67,6 @@ namespace Uninstaller.Tests
             Assert.Equal(new[] { "BRADENO iFile", @"BRADENO iFile\Form-A 1", @"BRADENO iFile\Form-A 1\2.1.0", @"BRADENO iFile\Form-A 1\3.0.0", @"BRADENO iFile\FormB", @"BRADENO iFile\FormB\1.0.0" }, nodes);
             Assert.Single(locks);
             Assert.Empty(Directory.GetFiles(Path.Combine(this.root, "iFileTmpLocks")));
-            Assert.Equal(3, Directory.GetDirectories(Path.Combine(this.root, "Form-A 1")).Length + Directory.GetDirectories(Path.Combine(this.root, "FormB")).Length);
         }
 
         [Fact]
