@@ -545,7 +545,9 @@ namespace Uninstaller
                         }
                         foreach (TreeNode tn in deleteNodes)
                         {
-                            tn.Remove();
+                            // This runs as a background task, so the tree is changed on the
+                            // window's own thread.
+                            this.Invoke(new MethodInvoker(tn.Remove));
                         }
 
                         // Runs after the folders are deleted, so only forms still on disk are
