@@ -515,9 +515,9 @@ namespace Uninstaller
                                         }
                                     }
                                 }
-                                // The form folder is removed only when every version node under it
-                                // was deleted in this pass.
-                                bool isFormDeleted = true;
+                                // The form folder is removed only when it has version nodes and every
+                                // one of them was deleted in this pass.
+                                bool isFormDeleted = treenode.Nodes.Count > 0;
                                 foreach (var childnode in treenode.Nodes)
                                 {
 
@@ -593,8 +593,15 @@ namespace Uninstaller
             }
             catch (Exception exc)
             {
-                // Retries the delete once; a second failure is not caught here.
-                Directory.Delete(rootDir, true);
+                // Retries the delete once; a second failure is logged too, and the cleanup goes on.
+                try
+                {
+                    Directory.Delete(rootDir, true);
+                }
+                catch (Exception retryExc)
+                {
+                    AppLog.AddtoExceptionLog(retryExc);
+                }
                 AppLog.AddtoExceptionLog(exc);
             }
             if(!Directory.Exists(rootDir+"//"+bankingFormName))
@@ -626,8 +633,18 @@ namespace Uninstaller
             var codeGroupName = RemoveSpecialCharacters(FormName);
             // Policy name example: form "Form-A 1" with version "2.1.0" gives
             // "codisiFileFormFormA1Version2.1". The version must contain a dot; everything from
-            // its last dot on is dropped.
-            var policyName = "codisiFileForm" + codeGroupName + "Version" + FormVersion.Substring(0, formversion.LastIndexOf("."));
+            // its last dot on is dropped. A version without one is logged with the form name and
+            // version, and no policy is removed.
+            var policyName = string.Empty;
+            try
+            {
+                policyName = "codisiFileForm" + codeGroupName + "Version" + FormVersion.Substring(0, FormVersion.LastIndexOf("."));
+            }
+            catch (Exception exc)
+            {
+                AppLog.AddtoExceptionLog(exc, FormName, FormVersion);
+                return;
+            }
             try
             {
                 if (string.IsNullOrEmpty(policyName))
@@ -723,11 +740,13 @@ namespace Uninstaller
 
         /// <summary>
         /// Reads FormName and Version from the appSettings entries by attribute position, where the
-        /// first attribute is the key and the second is the value. If the file or node is missing,
-        /// the exception is logged and the static fields keep the values from the previous call.
+        /// first attribute is the key and the second is the value. Version is emptied first, so if
+        /// the file or node is missing, the exception is logged and Version is left empty rather
+        /// than the previous call's.
         /// </summary>
         private static void loadConfig(string StrfilePath, string filename)
         {
+            formversion = string.Empty;
             try
             {
                 XmlDocument doc = new XmlDocument();
@@ -735,7 +754,7 @@ namespace Uninstaller
                 doc.XmlResolver = null;
                 doc.Load(Path.Combine(StrfilePath, filename));
                 XmlNode node = doc.SelectSingleNode("/configuration/appSettings");
-                foreach (XmlNode n in node.ChildNodes)
+                foreach (XmlNode n in node.SelectNodes("add"))
                 {
                     if (n.Attributes[0].Value == "FormName")
                     {

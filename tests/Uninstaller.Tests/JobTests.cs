@@ -136,6 +136,7 @@ namespace Uninstaller.Tests
         public void Job5_WholeFormRemovesEveryVersionEvenWhenItsPolicyIsMissing()
         {
             this.Version("FormB", "2.0.0");
+            this.Version("FormB", "2");
             this.Departments("D2,D3");
 
             this.Run((tree, uninstall) =>
