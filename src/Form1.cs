@@ -193,14 +193,12 @@ namespace Uninstaller
             {
                 if (node.Checked)
                 {
-                    foreach (var item in node.Nodes)
+                    foreach (TreeNode treenode in node.Nodes)
                     {
-                        TreeNode treenode = (TreeNode)item;
                         if (treenode.Nodes.Count > 0)
                         {
-                            foreach (var innernode in treenode.Nodes)
+                            foreach (TreeNode finalnode in treenode.Nodes)
                             {
-                                TreeNode finalnode = (TreeNode)innernode;
                                 selectedForms.Add(finalnode);
                             }
                         }
@@ -210,14 +208,12 @@ namespace Uninstaller
                 {
                     if (node.Nodes.Count > 0)
                     {
-                        foreach (var item in node.Nodes)
+                        foreach (TreeNode treenode in node.Nodes)
                         {
-                            TreeNode treenode = (TreeNode)item;
                             if (treenode.Checked)
                             {
-                                foreach (var innernode in treenode.Nodes)
+                                foreach (TreeNode finalnode in treenode.Nodes)
                                 {
-                                    TreeNode finalnode = (TreeNode)innernode;
                                     selectedForms.Add(finalnode);
                                 }
                             }
@@ -225,9 +221,8 @@ namespace Uninstaller
                             {
                                 if (treenode.Nodes.Count > 0)
                                 {
-                                    foreach (var innernode in treenode.Nodes)
+                                    foreach (TreeNode childnode in treenode.Nodes)
                                     {
-                                        TreeNode childnode = (TreeNode)innernode;
                                         if (childnode.Checked)
                                         {
                                             selectedForms.Add(childnode);
@@ -366,15 +361,12 @@ namespace Uninstaller
                 if (node.Checked)
                 {
                     Program.ReleaseLock();
-                    foreach (var item in node.Nodes)
+                    foreach (TreeNode treenode in node.Nodes)
                     {
-                        TreeNode treenode = (TreeNode)item;
                         if (treenode.Nodes.Count > 0)
                         {
-                            foreach (var innernode in treenode.Nodes)
+                            foreach (TreeNode finalnode in treenode.Nodes)
                             {
-                                TreeNode finalnode = (TreeNode)innernode;
-
                                 string formCode = string.Empty;
                                 try
                                 {
@@ -432,15 +424,12 @@ namespace Uninstaller
                         // node collections cannot change while they are being enumerated.
                         List<TreeNode> deleteNodes = new List<TreeNode>();
 
-                        foreach (var item in node.Nodes)
+                        foreach (TreeNode treenode in node.Nodes)
                         {
-                            TreeNode treenode = (TreeNode)item;
                             if (treenode.Checked)
                             {
-                                foreach (var innernode in treenode.Nodes)
+                                foreach (TreeNode finalnode in treenode.Nodes)
                                 {
-                                    TreeNode finalnode = (TreeNode)innernode;
-
                                     string formCode = string.Empty;
                                     try
                                     {
@@ -482,9 +471,8 @@ namespace Uninstaller
                             {
                                 if (treenode.Nodes.Count > 0)
                                 {
-                                    foreach (var innernode in treenode.Nodes)
+                                    foreach (TreeNode childnode in treenode.Nodes)
                                     {
-                                        TreeNode childnode = (TreeNode)innernode;
                                         if (childnode.Checked)
                                         {
                                             string formCode = string.Empty;
@@ -518,10 +506,10 @@ namespace Uninstaller
                                 // The form folder is removed only when it has version nodes and every
                                 // one of them was deleted in this pass.
                                 bool isFormDeleted = treenode.Nodes.Count > 0;
-                                foreach (var childnode in treenode.Nodes)
+                                foreach (TreeNode childnode in treenode.Nodes)
                                 {
 
-                                    if (!deleteNodes.Exists(p => p == (TreeNode)childnode))
+                                    if (!deleteNodes.Exists(p => p == childnode))
                                     {
                                         isFormDeleted = false;
                                         break;
