@@ -277,12 +277,9 @@ namespace Uninstaller
                     }
                     else
                     {
-                        var DirectoryNode = new TreeNode(directory.Name);
-
                         foreach (var internalDirectory in directory.GetDirectories())
                         {
-                            var internalNode = new TreeNode(internalDirectory.Name);
-                            formversionList[DirectoryNode.Text] = internalNode.Text;
+                            formversionList[directory.Name] = internalDirectory.Name;
                         }
                     }
                 }
@@ -746,11 +743,11 @@ namespace Uninstaller
                 {
                     if (n.Attributes[0].Value == "FormName")
                     {
-                        formname = n.Attributes[1].Value.ToUpper().ToUpper();
+                        formname = n.Attributes[1].Value.ToUpper();
                     }
                     if (n.Attributes[0].Value == "Version")
                     {
-                        formversion = n.Attributes[1].Value.ToUpper().ToString();
+                        formversion = n.Attributes[1].Value.ToUpper();
                     }
                 }
             }
