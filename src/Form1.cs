@@ -37,12 +37,12 @@ namespace Uninstaller
         /// </summary>
         public struct ReturnStatus
         {
-            private static string s;
+            private static string selected;
 
             public static string selectedReturn
             {
-                get { return Form1.ReturnStatus.s; }
-                set { Form1.ReturnStatus.s = value; }
+                get { return Form1.ReturnStatus.selected; }
+                set { Form1.ReturnStatus.selected = value; }
             }
         }
 
@@ -283,7 +283,7 @@ namespace Uninstaller
                         }
                     }
                 }
-                var versionRemaining = new List<string>();
+                var formsRemaining = new List<string>();
                 var exeConfigurationFileMap = new ExeConfigurationFileMap();
                 var newDepartmentID = string.Empty;
                 exeConfigurationFileMap.ExeConfigFilename = Path.Combine(rootDir, "FilingInformation.exe.config");
@@ -296,20 +296,20 @@ namespace Uninstaller
                 {
                     if (!string.IsNullOrEmpty(deptInDB))
                     {
-                        var obj = new BRADENOWebService();
-                        var result = obj.CheckVersion(deptInDB);
+                        var webService = new BRADENOWebService();
+                        var result = webService.CheckVersion(deptInDB);
                         if (result != null)
                         {
-                            var targetObject = (List<FormVersiondetails>)result;
-                            versionRemaining.Clear();
+                            var departmentForms = (List<FormVersiondetails>)result;
+                            formsRemaining.Clear();
                             foreach (var value in formversionList)
                             {
-                                if (targetObject.Where(f => f.formCode.Trim() == value.Key.Trim()).Count() > 0)
+                                if (departmentForms.Where(f => f.formCode.Trim() == value.Key.Trim()).Count() > 0)
                                 {
-                                    versionRemaining.Add(value.Key);
+                                    formsRemaining.Add(value.Key);
                                 }
                             }
-                            if (versionRemaining.Count > 0)
+                            if (formsRemaining.Count > 0)
                             {
                                 // Rescans the whole list, so an id that appears n times in the
                                 // setting is appended n times for each time it matches.
@@ -659,18 +659,18 @@ namespace Uninstaller
         {
             try
             {
-                string str = "";
+                string desktopPath = "";
                 // Windows versions before 6, and non-NT platforms, use the All Users desktop;
                 // later ones use the Public desktop.
                 if (Environment.OSVersion.Platform != PlatformID.Win32NT ||
                     Environment.OSVersion.Version.Major < 6)
                 {
-                    str = @"C:\Documents and Settings\All Users\Desktop\";
+                    desktopPath = @"C:\Documents and Settings\All Users\Desktop\";
                 }
                 else
-                    str = @"C:\Users\Public\Desktop\";
+                    desktopPath = @"C:\Users\Public\Desktop\";
                
-                    FileInfo[] files = new DirectoryInfo(str).GetFiles();
+                    FileInfo[] files = new DirectoryInfo(desktopPath).GetFiles();
                     for (var i = 0; i < files.Length; i++)
                     {
                         FileInfo file = files[i];
@@ -694,11 +694,11 @@ namespace Uninstaller
             try
             {
                 RegistryHelper helper = new RegistryHelper();
-                RegistryKey unisntallKey = helper.GetUninstallKey();
-                if (unisntallKey != null)
+                RegistryKey uninstallKey = helper.GetUninstallKey();
+                if (uninstallKey != null)
                 {
                     // Passing false means no exception is raised when the subkey does not exist.
-                    unisntallKey.DeleteSubKey("BRADENO iFile", false);
+                    uninstallKey.DeleteSubKey("BRADENO iFile", false);
                 }
             }
             catch (Exception exc)
