@@ -14,14 +14,14 @@ namespace Uninstaller.Tests
     /// point on it. The working folder is the process's, so these tests run one at a time.
     /// </summary>
     [Collection("Working folder")]
-    public class JobTests : IDisposable
+    public class UninstallerTests : IDisposable
     {
         private const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\BRADENO iFile";
         private readonly string work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly string root;
         private readonly string desktop;
 
-        public JobTests()
+        public UninstallerTests()
         {
             this.root = Path.Combine(this.work, "C:", "BRADENO iFile");
             this.desktop = Path.Combine(this.work, "C:", "Documents and Settings", "All Users", "Desktop");
@@ -53,7 +53,7 @@ namespace Uninstaller.Tests
         }
 
         [Fact]
-        public void Job1_OpeningListsFormsAndVersionsAndHoldsTheLock()
+        public void OpeningListsFormsAndVersionsAndHoldsTheLock()
         {
             var nodes = new List<string>();
             string[] locks = null;
@@ -70,7 +70,7 @@ namespace Uninstaller.Tests
         }
 
         [Fact]
-        public void Job2_NothingLeftToUninstallCleansUpAndCloses()
+        public void NothingLeftToUninstallCleansUpAndCloses()
         {
             Directory.Delete(Path.Combine(this.root, "Form-A 1"), true);
             Directory.Delete(Path.Combine(this.root, "FormB"), true);
@@ -81,7 +81,7 @@ namespace Uninstaller.Tests
         }
 
         [Fact]
-        public void Job3_CheckingANodeChecksAndUnchecksItsBranch()
+        public void CheckingANodeChecksAndUnchecksItsBranch()
         {
             bool allChecked = false, formUnchecked = false;
             this.Run((tree, uninstall) =>
@@ -100,7 +100,7 @@ namespace Uninstaller.Tests
         }
 
         [Fact]
-        public void Job4_OneVersionRemovesItsPolicyFolderAndDepartmentsWithNoFormLeft()
+        public void OneVersionRemovesItsPolicyFolderAndDepartmentsWithNoFormLeft()
         {
             this.Run((tree, uninstall) =>
             {
@@ -118,7 +118,7 @@ namespace Uninstaller.Tests
         }
 
         [Fact]
-        public void Job4_LastVersionOfAFormRemovesTheFormFolder()
+        public void LastVersionOfAFormRemovesTheFormFolder()
         {
             this.Run((tree, uninstall) =>
             {
@@ -133,7 +133,7 @@ namespace Uninstaller.Tests
         }
 
         [Fact]
-        public void Job5_WholeFormRemovesEveryVersionEvenWhenItsPolicyIsMissing()
+        public void WholeFormRemovesEveryVersionEvenWhenItsPolicyIsMissing()
         {
             this.Version("FormB", "2.0.0");
             this.Version("FormB", "2");
@@ -154,7 +154,7 @@ namespace Uninstaller.Tests
         }
 
         [Fact]
-        public void Job6_RootRemovesEverythingAndCleansUp()
+        public void RootRemovesEverythingAndCleansUp()
         {
             this.Run((tree, uninstall) =>
             {
@@ -168,7 +168,7 @@ namespace Uninstaller.Tests
         }
 
         [Fact]
-        public void Job7_LastFormGoingCleansUp()
+        public void LastFormGoingCleansUp()
         {
             this.Run((tree, uninstall) =>
             {
